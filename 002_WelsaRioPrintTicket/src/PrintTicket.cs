@@ -88,7 +88,7 @@ namespace WelsaRio.PrintTicket
             // match, the last one wins.
             foreach (PaperSize ps in printerSettings.PaperSizes)
             {
-                if (string.Compare(selectedPaperSizeValue, ps.ToString(), false) == 0)
+                if (string.Compare(selectedPaperSizeValue, ps.PaperName, false) == 0)
                 {
                     paperSizeToReturn = ps;
                 }

@@ -1,0 +1,29 @@
+namespace WelsaRio.PrintTicket.Example
+{
+    /// <summary>
+    /// "--paper NAME" saves NAME as the paper in this program's .config; five arguments (Title1,
+    /// Title2, TicketLabel, Message1, Message2) print a ticket on the default printer.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            if (args.Length == 2 && args[0] == "--paper")
+            {
+                PrinterSettings.ReadSettings();
+                PrinterSettings.SelectedPaperSize = args[1];
+                PrinterSettings.SaveSettings();
+                return;
+            }
+
+            new PrintTicket
+            {
+                Title1 = args[0],
+                Title2 = args[1],
+                TicketLabel = args[2],
+                Message1 = args[3],
+                Message2 = args[4]
+            }.Print();
+        }
+    }
+}
