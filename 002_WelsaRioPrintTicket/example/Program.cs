@@ -1,7 +1,8 @@
 namespace WelsaRio.PrintTicket.Example
 {
     /// <summary>
-    /// "--paper NAME" saves NAME as the paper in this program's .config; five arguments (Title1,
+    /// "--paper NAME" saves NAME as the paper in this program's .config, "--logo PATH" turns on
+    /// that logo there; five arguments (Title1,
     /// Title2, TicketLabel, Message1, Message2) print a ticket on the default printer.
     /// </summary>
     public static class Program
@@ -12,6 +13,15 @@ namespace WelsaRio.PrintTicket.Example
             {
                 PrinterSettings.ReadSettings();
                 PrinterSettings.SelectedPaperSize = args[1];
+                PrinterSettings.SaveSettings();
+                return;
+            }
+
+            if (args.Length == 2 && args[0] == "--logo")
+            {
+                PrinterSettings.ReadSettings();
+                PrinterSettings.PrintLogo = true;
+                PrinterSettings.LogoPath = args[1];
                 PrinterSettings.SaveSettings();
                 return;
             }

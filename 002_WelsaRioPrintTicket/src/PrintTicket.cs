@@ -32,8 +32,13 @@ namespace WelsaRio.PrintTicket
                 //Reading saved parameters
                 PrinterSettings.ReadSettings();
 
-                // Checks only this instance's LineSpacingValues; the page handler reads the
-                // spacing from the shared settings, which this call does not alter.
+                // Without spacing of its own, this ticket takes a copy of the spacing read from
+                // config; the page handler prints with the checked values.
+                if (this.LineSpacingValues == null)
+                {
+                    this.LineSpacingValues = (int[])PrinterSettings.LineSpacingValues?.Clone();
+                }
+
                 ValidateLineSpacingValues();
 
                 // Receives the name read from config; the match against the printer's sizes uses
@@ -114,9 +119,7 @@ namespace WelsaRio.PrintTicket
             int fontSizeTicket = PrinterSettings.FontSizeTicket;
             int fontSizeMessage = PrinterSettings.FontSizeMessage;
             int fontSizeTimestamp = PrinterSettings.FontSizeTimestamp;
-            // Five entries are indexed below, so a config value with fewer than five spacings
-            // throws here.
-            int[] lineSpacing = PrinterSettings.LineSpacingValues;
+            int[] lineSpacing = this.LineSpacingValues;
 
             Font header1Font = new Font("Tahoma", fontSizeTitle1);
             Font header2Font = new Font("Tahoma", fontSizeTitle2);
@@ -151,6 +154,12 @@ namespace WelsaRio.PrintTicket
             offsetY = offsetY + lineSpacing[4];
 
             offsetY = PrintLine(timestamp, offsetY, timestampFont, e);
+
+            header1Font.Dispose();
+            header2Font.Dispose();
+            ticketFont.Dispose();
+            msgFont.Dispose();
+            timestampFont.Dispose();
         }
 
         private int PrintLine(string text, int offsetY, Font font, PrintPageEventArgs e)
@@ -168,6 +177,8 @@ namespace WelsaRio.PrintTicket
             Rectangle layoutRectangle = new Rectangle(0, offsetY, e.PageBounds.Size.Width, printHeight * 2);
 
             e.Graphics.DrawString(text, font, Brushes.Black, layoutRectangle, format);
+
+            format.Dispose();
 
             return offsetY + printHeight;
         }

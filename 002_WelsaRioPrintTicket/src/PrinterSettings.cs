@@ -64,15 +64,14 @@ namespace WelsaRio.PrintTicket
             // "20;30;30;20;20", which is the form ReadSettings splits.
             printerSettings.Attribute("LineSpacingValues").Value = string.Join(";", LineSpacingValues);
 
-            // When the logo attributes are absent they are created with defaults and the current
-            // logo properties are not written, so logo changes only persist from the second save
-            // onwards.
+            // When the logo attributes are absent they are created with the current logo
+            // properties.
             if (printerSettings.Attribute("PrintLogo") == null)
             {
-                printerSettings.Add(new XAttribute("PrintLogo", "False"));
-                printerSettings.Add(new XAttribute("LogoPath", ""));
-                printerSettings.Add(new XAttribute("LogoWidth", "100"));
-                printerSettings.Add(new XAttribute("LogoHeight", "100"));
+                printerSettings.Add(new XAttribute("PrintLogo", PrintLogo.ToString()));
+                printerSettings.Add(new XAttribute("LogoPath", LogoPath));
+                printerSettings.Add(new XAttribute("LogoWidth", LogoWidth.ToString()));
+                printerSettings.Add(new XAttribute("LogoHeight", LogoHeight.ToString()));
             }
             else
             {
@@ -192,9 +191,9 @@ namespace WelsaRio.PrintTicket
 
         private static string GetConfigFileName()
         {
-            // The first command-line argument is the path of the running executable, and the
-            // config file sits next to it with ".config" appended.
-            var fileName = Environment.GetCommandLineArgs()[0];
+            // The entry assembly is the running executable, and the config file sits next to it
+            // with ".config" appended.
+            var fileName = System.Reflection.Assembly.GetEntryAssembly().Location;
 
             // When run under the Visual Studio hosting process, the ".vshost" part is removed so
             // the application's own config is used, e.g. App.vshost.exe becomes App.exe.config.

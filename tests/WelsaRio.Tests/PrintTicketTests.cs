@@ -30,6 +30,14 @@ namespace WelsaRio.Tests
         }
 
         [Fact]
+        public void PrintsWithTheDefaultSpacingWhenTheConfigHasTooFew()
+        {
+            var pdf = Print(Folder("SelectedPaperSize=\"A5\" " + Paper.Replace("20;30;30;20;20", "20;30") + " " + NoLogo));
+
+            Assert.Contains("Banco Rio", Run("pdftotext", pdf + " -"));
+        }
+
+        [Fact]
         public void PrintsOnTheCustomSizeWhenThePrinterHasNoSuchPaper()
         {
             var pdf = Print(Folder("SelectedPaperSize=\"Nowhere\" " + Paper + " " + NoLogo));
@@ -66,19 +74,17 @@ namespace WelsaRio.Tests
         }
 
         [Fact]
-        public void SavingAddsTheLogoAttributesAndANonNumberKeepsTheValueHeldBefore()
+        public void SavingAddsTheChosenLogoAndANonNumberKeepsTheValueHeldBefore()
         {
             var folder = Folder("SelectedPaperSize=\"A5\" " + Paper.Replace("FontSizeTicket=\"20\"", "FontSizeTicket=\"big\""));
 
-            Run("mono", Example + " --paper A4", folder);
+            Run("mono", Example + " --logo logo.png", folder);
 
             var settings = Settings(folder);
             Assert.Equal("0", settings.Attribute("FontSizeTicket").Value);
             Assert.Equal("14", settings.Attribute("FontSizeTitle1").Value);
-            Assert.Equal("False", settings.Attribute("PrintLogo").Value);
-            Assert.Equal("", settings.Attribute("LogoPath").Value);
-            Assert.Equal("100", settings.Attribute("LogoWidth").Value);
-            Assert.Equal("100", settings.Attribute("LogoHeight").Value);
+            Assert.Equal("True", settings.Attribute("PrintLogo").Value);
+            Assert.Equal("logo.png", settings.Attribute("LogoPath").Value);
         }
 
         private static string Folder(string attributes)
