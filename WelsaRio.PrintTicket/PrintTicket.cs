@@ -10,7 +10,7 @@ namespace WelsaRio.PrintTicket
     /// </summary>
     public class PrintTicket
     {
-        #region Propreties
+        #region Properties
         private const short MESSAGES_LINES = 8;
         public string Title1 { get; set; }
         public string Title2 { get; set; }
@@ -84,16 +84,11 @@ namespace WelsaRio.PrintTicket
 
             var printerSettings = new System.Drawing.Printing.PrinterSettings();
 
-            int width = 0;
-            int height = 0;
-
-            string selectedPaperSizeValue = PrinterSettings.SelectedPaperSize;
-
             // Compares the stored name with each paper size of the default printer; if several
             // match, the last one wins.
             foreach (PaperSize ps in printerSettings.PaperSizes)
             {
-                if (string.Compare(selectedPaperSizeValue, ps.PaperName, false) == 0)
+                if (string.Compare(selectedPaperSize, ps.PaperName, false) == 0)
                 {
                     paperSizeToReturn = ps;
                 }
@@ -103,10 +98,7 @@ namespace WelsaRio.PrintTicket
             // inch as PaperSize expects.
             if (paperSizeToReturn == null)
             {
-                width = PrinterSettings.CustomPaperWidth;
-                height = PrinterSettings.CustomPaperHeight;
-
-                paperSizeToReturn = new PaperSize("Custom", width, height);
+                paperSizeToReturn = new PaperSize("Custom", PrinterSettings.CustomPaperWidth, PrinterSettings.CustomPaperHeight);
             }
 
             return paperSizeToReturn;
@@ -185,9 +177,9 @@ namespace WelsaRio.PrintTicket
         
         private int PrintImage(PrintPageEventArgs e, string imagePath, int offsetY, int width, int height)
         {
-            System.Drawing.Image bitmap = System.Drawing.Image.FromFile(imagePath);
+            Image bitmap = Image.FromFile(imagePath);
 
-            float posY = (float)offsetY;
+            float posY = offsetY;
             // Centres the logo horizontally, e.g. a paper width of 300 and a logo width of 100
             // give x = 100.
             float posX = (float)(e.PageSettings.PaperSize.Width - width) / 2;
