@@ -49,7 +49,6 @@ namespace WelsaRio.PrintTicket
 
             var printerSettings =
                 xml.Elements("PrinterSettings")
-                .Select(p => p)
                 .FirstOrDefault();
 
             printerSettings.Attribute("SelectedPaperSize").Value = SelectedPaperSize;
@@ -97,7 +96,6 @@ namespace WelsaRio.PrintTicket
 
             var printerSettings =
                 xml.Elements("PrinterSettings")
-                .Select(p => p)
                 .FirstOrDefault();
 
             try
@@ -152,8 +150,7 @@ namespace WelsaRio.PrintTicket
                 // attributes turns the logo off.
                 bool boolTemp = false;
 
-                PrintLogo = boolTemp;
-                boolTemp = false;
+                PrintLogo = false;
 
                 LogoPath = string.Empty;
 
