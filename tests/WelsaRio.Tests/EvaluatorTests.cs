@@ -51,7 +51,7 @@ namespace WelsaRio.Tests
         public void AsyncEvaluationIsReadOnceTheButtonIsPressed()
         {
             Assert.True(evaluator.RequestAsyncEvaluation().Success);
-            Assert.Equal(11, evaluator.GetAsyncEvaluationResult().ErrorCode);
+            Assert.Equal((int)EvaluatorPJ203.EVAL_RET_CODE.RET_EVALUATOR_NOT_PRESS, evaluator.GetAsyncEvaluationResult().ErrorCode);
 
             Environment.SetEnvironmentVariable("EVALUATOR_BUTTON", "1");
             var result = evaluator.GetAsyncEvaluationResult();
@@ -65,7 +65,7 @@ namespace WelsaRio.Tests
         {
             Environment.SetEnvironmentVariable("EVALUATOR_UNPLUGGED", "1");
 
-            Assert.Equal(3, evaluator.OpenConnection().ErrorCode);
+            Assert.Equal((int)EvaluatorPJ203.EVAL_RET_CODE.RET_DEVICE_NOT_FIND, evaluator.OpenConnection().ErrorCode);
             Assert.Equal(-1, evaluator.SetVisibleSign(1).ErrorCode);
             Assert.Equal(-1, evaluator.RequestSyncEvaluation().ErrorCode);
             Assert.Equal(-1, evaluator.RequestAsyncEvaluation().ErrorCode);
