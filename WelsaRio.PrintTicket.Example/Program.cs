@@ -2,8 +2,8 @@ namespace WelsaRio.PrintTicket.Example
 {
     /// <summary>
     /// "--paper NAME" saves NAME as the paper in this program's .config, "--logo PATH" turns on
-    /// that logo there; five arguments (Title1,
-    /// Title2, TicketLabel, Message1, Message2) print a ticket on the default printer.
+    /// that logo there; five arguments (Title1, Title2, TicketLabel, Message1, Message2) print a
+    /// ticket on the default printer.
     /// </summary>
     public static class Program
     {
